@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -150,7 +151,7 @@ public class GameInfo : MonoBehaviour
             }
             else
             {
-                achievementFinishCount = GetPassLevelValue / 10 + (GetPassLevelValue - 50);
+                achievementFinishCount = 50 / 10 + (GetPassLevelValue - 50);
             }
             if (achievementFinishCount > 0)
             {

@@ -247,7 +247,7 @@ public class LevelChange : MonoBehaviour {
     /// 悔棋
     /// </summary>
     public void ClickToGoBack(){
-        if(GameInfo.nowGameState == GameInfo.GameState.InGame){
+        if(GameInfo.nowGameState == GameInfo.GameState.Normal){
             OperateManager.instance.GoBackToLast();
         }
     }

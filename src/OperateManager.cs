@@ -400,4 +400,49 @@ public class OperateManager : MonoBehaviour
         /// </summary>
         public Dictionary<GameObject, LightPointObjInfo> lightPointInfoDic;
     }
+
+    struct GearObjInfo
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+        public Vector3 scale;
+        public bool rotateFlag;
+    }
+
+    struct RackObjInfo
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+        public Vector3 scale;
+        public bool moveFlag;
+    }
+
+    struct MoveKeyObjInfo
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+        public Vector3 scale;
+        public bool audioPlayFlag;
+    }
+
+    struct TargetPointObjInfo
+    {
+        public bool getPointFlag;
+    }
+
+    struct LightLineObjInfo
+    {
+        public Vector3 position;
+        public Quaternion rotation;
+        public Vector3 scale;
+        public bool gameObjActive;
+        public bool lineMoveFlag;
+        public bool lineMoveFinishFlag;
+    }
+
+    struct LightPointObjInfo
+    {
+        public bool openFlag;
+        public LightManager lightManager;
+    }
 }

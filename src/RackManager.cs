@@ -52,8 +52,8 @@ public class RackManager : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Movement only runs while the game state is Fighting, even if moveFlag stays set.
-        if (moveFlag && GameInfo.nowGameState == GameState.Fighting)
+        // Movement only runs while the game state is Normal, even if moveFlag stays set.
+        if (moveFlag && GameInfo.nowGameState == GameInfo.GameState.Normal)
         {
             RackMove();
         }

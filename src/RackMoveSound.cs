@@ -11,9 +11,9 @@ public class RackMoveSound : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Outside Fighting the list is cleared, so racks added before a level ends are not left in
+        // Outside Normal the list is cleared, so racks added before a level ends are not left in
         // it afterwards.
-        if (GameInfo.nowGameState != GameState.Fighting)
+        if (GameInfo.nowGameState != GameInfo.GameState.Normal)
         {
             if (GetComponent<AudioSource>().isPlaying)
             {
@@ -28,7 +28,7 @@ public class RackMoveSound : MonoBehaviour
 
     public void AddMovingRack(GameObject rackObj)
     {
-        if (GameInfo.nowGameState != GameState.Fighting)
+        if (GameInfo.nowGameState != GameInfo.GameState.Normal)
         {
             if (GetComponent<AudioSource>().isPlaying)
             {
@@ -53,7 +53,7 @@ public class RackMoveSound : MonoBehaviour
 
     public void RemoveMovingRack(GameObject rackObj)
     {
-        if (GameInfo.nowGameState != GameState.Fighting)
+        if (GameInfo.nowGameState != GameInfo.GameState.Normal)
         {
             if (GetComponent<AudioSource>().isPlaying)
             {
