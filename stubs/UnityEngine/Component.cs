@@ -19,11 +19,6 @@ namespace UnityEngine
             get { return !gameObject.destroyed; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();

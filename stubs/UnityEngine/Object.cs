@@ -52,7 +52,7 @@ namespace UnityEngine
         /// <summary>
         /// Copies the object and its children with every component. References to objects inside
         /// the copied hierarchy point at their copies, UnityEvents are new and empty, and the copy
-        /// is a root of the loaded scene.
+        /// is a root of the loaded scene whose active behaviours get OnEnable.
         /// </summary>
         public static GameObject Instantiate(GameObject original)
         {
@@ -68,7 +68,7 @@ namespace UnityEngine
                 }
             }
             Host.roots.Add(copy);
-            Host.Notify(copy, "OnEnable", true);
+            Host.Notify(copy, "OnEnable", false);
             return copy;
         }
 

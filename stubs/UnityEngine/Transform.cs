@@ -34,7 +34,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTran; }
-            set { SetParent(value); }
         }
 
         /// <summary>
