@@ -624,6 +624,7 @@ public class Setting : MonoBehaviour
         // Every slider change writes PlayerPrefs, including when SetMusicInfo assigns a value in
         // OnEnable, because setting Slider.value fires onValueChanged if the value changes.
         PlayerPrefs.SetFloat("GameMusicValue", value);
+        GameInfo.musicValue = value;
         GameInfo.ChangeMusicValue(value);
     }
 
@@ -633,6 +634,7 @@ public class Setting : MonoBehaviour
 
         // The value is saved under "GameAudioValue". The loading side must read this same key.
         PlayerPrefs.SetFloat("GameAudioValue", value);
+        GameInfo.audioValue = value;
         GameInfo.ChangeAudioValue(value);
     }
 

@@ -273,6 +273,13 @@ public class JobTests : GameTest
         Assert.Equal(0.4f, Piece<AudioSource>("BGSound", "BGSound").volume);
         Assert.Equal(0.2f, PlayerPrefs.GetFloat("GameAudioValue"));
         Assert.Equal(0.2f, Ui.GetComponent<AudioSource>().volume);
+        Click(Buttons.close);
+        Click(Buttons.pause);
+        Assert.Equal(0.4f, setting.musicSliderObj.GetComponent<Slider>().value);
+        Assert.Equal(0.4f, PlayerPrefs.GetFloat("GameMusicValue"));
+        Assert.Equal(0.4f, Piece<AudioSource>("BGSound", "BGSound").volume);
+        Assert.Equal(0.2f, PlayerPrefs.GetFloat("GameAudioValue"));
+        Assert.Equal(0.2f, Ui.GetComponent<AudioSource>().volume);
         Assert.Equal("积分：1200", setting.pointText.text);
         Assert.Equal("欣赏+600", setting.playGetPointText.text);
         Transform first = setting.achievementRootTran.Find("1");
