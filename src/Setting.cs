@@ -44,8 +44,8 @@ public class Setting : MonoBehaviour
     /// </summary>
     [SerializeField] public Sprite[] levelItemBGSpriteArr = new Sprite[3];
     /// <summary>
-    /// Defaults to level 1 until a level item is clicked, so the jump button targets level 1 if
-    /// nothing is chosen.
+    /// Set to the current level whenever the level items are painted, so the jump button targets
+    /// the highlighted level.
     /// </summary>
     private int chooseLevel = 1;
     private GameObject lastChooseLevelObj;
@@ -180,6 +180,7 @@ public class Setting : MonoBehaviour
                     levelItemImg.sprite = levelItemBGSpriteArr[1];
                     levelItemText.color = choosedLevelTextColor;
                     lastChooseLevelObj = levelItemTemp;
+                    chooseLevel = i;
                 }
                 else if (i > GameInfo.playerMaxActivedLevelValue)
                 {
@@ -222,6 +223,7 @@ public class Setting : MonoBehaviour
                 levelItemImg.sprite = levelItemBGSpriteArr[1];
                 levelItemText.color = choosedLevelTextColor;
                 lastChooseLevelObj = levelItemTemp;
+                chooseLevel = i;
             }
             else if (i > GameInfo.playerMaxActivedLevelValue)
             {
@@ -419,11 +421,11 @@ public class Setting : MonoBehaviour
         // The level item is identified by the object the EventSystem has selected, which is the
         // button just clicked.
         GameObject click_levelItem = EventSystem.current.currentSelectedGameObject;
-        chooseLevel = int.Parse(click_levelItem.name);
-        // Clicks on locked levels leave the highlight unchanged, but chooseLevel still holds the
-        // locked number. ClickToJumpLevel repeats the check for that reason.
-        if (chooseLevel <= GameInfo.playerMaxActivedLevelValue)
+        int clickLevel = int.Parse(click_levelItem.name);
+        // Clicks on locked levels leave the highlight and chooseLevel unchanged.
+        if (clickLevel <= GameInfo.playerMaxActivedLevelValue)
         {
+            chooseLevel = clickLevel;
             if (lastChooseLevelObj != null)
             {
                  // The previous item is reset to the unlocked style. This holds even if it was the
