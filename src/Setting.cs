@@ -107,6 +107,7 @@ public class Setting : MonoBehaviour
     {
         SetMusicInfo();
         UpdateLevelUI();
+        InitAchievementUI();
         RefreshPointInfo();
 
         SDKManager.ShowSettingUI();
@@ -250,7 +251,9 @@ public class Setting : MonoBehaviour
             // level 51 to 60 and all pay achievementPoint[4]. For example, i = 7 needs level 52.
             for (int i = 1; i <= 15; i++)
             {
-                GameObject achievementItemTemp = Instantiate(achievementItem);
+                // Items made by an earlier call are found by name and painted again.
+                Transform achievementItemTran = achievementRootTran.Find(i.ToString());
+                GameObject achievementItemTemp = achievementItemTran != null ? achievementItemTran.gameObject : Instantiate(achievementItem);
                 achievementItemTemp.name = i.ToString();
                 achievementItemTemp.transform.SetParent(achievementRootTran);
 
@@ -270,8 +273,7 @@ public class Setting : MonoBehaviour
                     pointValue = GameInfo.achievementPoint[4];
                 }
 
-                // The unlock state is computed only once in Start, so passing a level while the
-                // panel exists does not refresh it.
+                // The unlock state is computed again each time the panel opens.
                 if (GameInfo.GetPassLevelValue >= levelValue)
                 {
                     achievementItemImg.sprite = achievementUnlockSprArr[i-1];
