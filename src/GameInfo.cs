@@ -255,8 +255,8 @@ public class GameInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// A saved "all passed" flag is cleared when the furthest level is below the maximum. The
-    /// return value still comes from the raw stored value.
+    /// A saved "all passed" flag is cleared when the furthest level is below the maximum, and
+    /// false is returned then.
     /// </summary>
     private static bool GetPlayerPassAllLevelValue()
     {
@@ -265,6 +265,7 @@ public class GameInfo : MonoBehaviour
         {
             playerPassAllLevelFlag = false;
             SavePlayerPassAllLevelInfo();
+            passAllValue = 0;
         }
         return passAllValue > 0;
     }
