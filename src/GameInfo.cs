@@ -464,9 +464,9 @@ public class GameInfo : MonoBehaviour
             int cacheSeconds = 0;
             hour = bestTimeSeconds / 3600;
             cacheSeconds = bestTimeSeconds - hour * 3600;
-            // Uses levelMaxValue (60) as seconds per minute. For example, 3725 s gives 01:02:05.
-            minit = cacheSeconds / GameInfo.levelMaxValue;
-            cacheSeconds -= minit * GameInfo.levelMaxValue;
+            // For example, 3725 s gives 01:02:05.
+            minit = cacheSeconds / 60;
+            cacheSeconds -= minit * 60;
             seconds = cacheSeconds;
             bestTimeStr = string.Format("{0}:{1}:{2}", hour.ToString("00"), minit.ToString("00"), seconds.ToString("00"));
         }
@@ -570,9 +570,8 @@ public class GameInfo : MonoBehaviour
             int cacheSeconds = 0;
             hour = playGameTimeSeconds / 3600;
             cacheSeconds = playGameTimeSeconds - hour * 3600;
-            // 60 here again serves as seconds per minute.
-            minit = cacheSeconds / GameInfo.levelMaxValue;
-            cacheSeconds -= minit * GameInfo.levelMaxValue;
+            minit = cacheSeconds / 60;
+            cacheSeconds -= minit * 60;
             seconds = cacheSeconds;
             playGameTimeStr = string.Format("{0}:{1}:{2}", hour.ToString("00"), minit.ToString("00"), seconds.ToString("00"));
         }
