@@ -173,7 +173,7 @@ public class LevelChange : MonoBehaviour {
 
         // Levels run from 0 to 60 and wrap around: 60 goes to 0, which LoadLevel treats as the
         // "Thanks" scene.
-        if(GameInfo.levelValue < 60){
+        if(GameInfo.levelValue < GameInfo.levelMaxValue){
             GameInfo.levelValue += 1;
         }
         else{
@@ -198,7 +198,7 @@ public class LevelChange : MonoBehaviour {
         }
         else{
             // Going back from 0 wraps to the last level, 60.
-            GameInfo.levelValue = 60;
+            GameInfo.levelValue = GameInfo.levelMaxValue;
         }
         SceneManager.LoadSceneAsync("LoadLevel");
         GameInfo.SavePlayerNowLevelInfo();
@@ -388,7 +388,7 @@ public class LevelChange : MonoBehaviour {
     public void ShowGetPointNotice(){
         // Only levels 11 through 14 offer the video bonus.
         if(GameInfo.levelValue > 10 && GameInfo.levelValue < 15){
-            msgBox.InitMsgInfo(string.Format("恭喜通过关卡,获得{0}积分\n是否欣赏视频,获得更多积分({1})？", 100, GameInfo.NowPlayVideoPointValue),
+            msgBox.InitMsgInfo(string.Format("恭喜通过关卡,获得{0}积分\n是否欣赏视频,获得更多积分({1})？", GameInfo.passLevelGetPoint, GameInfo.NowPlayVideoPointValue),
                 AgreePlayVideo,
                 CancelPlayVideo);
             // The game is paused while the dialog is open. Both answers set timeScale back to 1.

@@ -200,7 +200,7 @@ public class LevelManager : MonoBehaviour
         if (GameInfo.nowGameState == GameInfo.GameState.Win)
         {
             //达到的过关数，统计记录下来
-            if (GameInfo.levelValue < 60)
+            if (GameInfo.levelValue < GameInfo.levelMaxValue)
             {
                 GameInfo.levelValue += 1;
             }
@@ -233,7 +233,7 @@ public class LevelManager : MonoBehaviour
 
             if (GameInfo.playerPassAllLevelFlag)
             {
-                AchievementLogic.CheckAndUnlockAchievement(60);  //传入60，表示检测刷新所有成就
+                AchievementLogic.CheckAndUnlockAchievement(GameInfo.levelMaxValue);  //传入60，表示检测刷新所有成就
             }
             else
             {

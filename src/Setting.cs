@@ -164,7 +164,7 @@ public class Setting : MonoBehaviour
         {
             // Each item is named by its level number. ClickToChooseLevel parses that name and
             // UpdateLevelUI finds items by it, so keep the names purely numeric.
-            for (int i = 1; i <= 60; i++)
+            for (int i = 1; i <= GameInfo.levelMaxValue; i++)
             {
                 GameObject levelItemTemp = Instantiate(levelItem);
                 levelItemTemp.name = i.ToString();
@@ -208,7 +208,7 @@ public class Setting : MonoBehaviour
     {
         if (createlLevelFlag == false) return;
 
-        for (int i = 1; i <= 60; i++)
+        for (int i = 1; i <= GameInfo.levelMaxValue; i++)
         {
             // Find returns null if the item is missing, so this line assumes all 60 children named
             // "1" to "60" still exist.
@@ -249,7 +249,7 @@ public class Setting : MonoBehaviour
 
             // Achievements 1 to 5 need level 10, 20, 30, 40 and 50. Achievements 6 to 15 need
             // level 51 to 60 and all pay achievementPoint[4]. For example, i = 7 needs level 52.
-            for (int i = 1; i <= 15; i++)
+            for (int i = 1; i <= GameInfo.achievementMaxValue; i++)
             {
                 // Items made by an earlier call are found by name and painted again.
                 Transform achievementItemTran = achievementRootTran.Find(i.ToString());
