@@ -108,7 +108,6 @@ public class LevelManager : MonoBehaviour
     //根据屏幕宽高比例，改变摄像机的大小
     void ChangeCameraSize()
     {
-        float g_Height = Screen.height;
         float orthSize = GetComponent<Camera>().orthographicSize;
         // Width the view would have at 16:9. Example: orthographicSize 5 gives 5*2*16/9, about
         // 17.78 units.
