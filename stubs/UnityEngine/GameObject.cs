@@ -83,14 +83,6 @@ namespace UnityEngine
             return component;
         }
 
-        /// <summary>
-        /// Calls the method of that name, whatever its access, on each behaviour of this object.
-        /// </summary>
-        public void SendMessage(string methodName)
-        {
-            Host.Send(this, methodName, null);
-        }
-
         internal override bool alive
         {
             get { return !destroyed; }
